@@ -152,13 +152,16 @@ public class JobTests : GameTest
     }
 
     [Fact]
-    public void NextOpensTheNextPictureWithItsBoardSize()
+    public void NextOpensTheNextPictureAndWrapsAfterTheLast()
     {
         OpenPuzzle(PuzzleStyle.dongwu, "1");
         Play("click NextBtn", "wait 2");
         Assert.Equal("2", MyClass.currentPuzzlePicName);
         Assert.Equal(3, PuzzleController.Instance.tileArray.GetLength(0));
         Assert.NotNull(GameObject.Find("Tile8"));
+        Play("click NextBtn", "wait 2");
+        Assert.Equal("0", MyClass.currentPuzzlePicName);
+        Assert.Equal(2, PuzzleController.Instance.tileArray.GetLength(0));
     }
 
     [Fact]

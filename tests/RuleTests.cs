@@ -47,15 +47,6 @@ public class RuleTests : GameTest
     }
 
     [Fact]
-    public void NextAfterTheLastPictureWrapsToTheFirst()
-    {
-        OpenPuzzle(PuzzleStyle.dongwu, "2");
-        Play("click NextBtn", "wait 2");
-        Assert.Equal("0", MyClass.currentPuzzlePicName);
-        Assert.Equal(2, PuzzleController.Instance.tileArray.GetLength(0));
-    }
-
-    [Fact]
     public void BoardSizeButtonGoesFromFiveBackToTwo()
     {
         Photos(1);
