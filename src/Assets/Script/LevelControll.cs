@@ -17,7 +17,7 @@ public class LevelControll : MonoBehaviour
 
     private bool fading;
 
-    private float startFadingTimep;
+    private float startFadingTime;
 
     private Color originalColor;
 
@@ -121,14 +121,14 @@ public class LevelControll : MonoBehaviour
         }
         if (fading)
         {
-            Show.color = Color.Lerp(originalColor, transparentColor, (Time.time - startFadingTimep) * fadingSpeed);
+            Show.color = Color.Lerp(originalColor, transparentColor, (Time.time - startFadingTime) * fadingSpeed);
             //当文字的 alpha<2, 重置色彩以确保 alpha完全被置为0。
             if (Show.color.a < 2f / 255f)
             {
 
                 Show.color = transparentColor;
                 //重置开始渐变时间用于循环
-                startFadingTimep = 0;
+                startFadingTime = 0;
                 fading = false;
             }
         }
@@ -182,7 +182,7 @@ public class LevelControll : MonoBehaviour
         dialogBuy.DOScale(Vector3.zero, 0.5f).SetEase(Ease.OutBack);
     }
 
-    private bool dragFalg = false;
+    private bool dragFlag = false;
 
     void GridPictureClickBt(GameObject button)
     {
@@ -236,7 +236,7 @@ public class LevelControll : MonoBehaviour
             else if (button.name.Equals("7"))
             {
                 Show.color = originalColor;
-                startFadingTimep = Time.time;
+                startFadingTime = Time.time;
                 fading = true;
             }
             else
@@ -256,23 +256,23 @@ public class LevelControll : MonoBehaviour
         }
     }
     //拖动
-    void GridPictureDrag(GameObject button, Vector2 a)
+    void GridPictureDrag(GameObject button, Vector2 delta)
     {
 
-        if (a.x > MyClass.dragLength && !dragFalg)
+        if (delta.x > MyClass.dragLength && !dragFlag)
         {
             AudioControl.DPlaySoundInstance("left", false, false);
-            dragFalg = true;
+            dragFlag = true;
         }
-        if (a.x < -MyClass.dragLength && !dragFalg)
+        if (delta.x < -MyClass.dragLength && !dragFlag)
         {
             AudioControl.DPlaySoundInstance("right", false, false);
-            dragFalg = true;
+            dragFlag = true;
         }
     }
     void GridPictureDragEnd(GameObject button)
     {
-        dragFalg = false;
+        dragFlag = false;
     }
     void message(string str)
     {
@@ -301,22 +301,22 @@ public class LevelControll : MonoBehaviour
             Destroy(basicGrid.transform.GetChild(i).gameObject);
         }
 
-        int i2 = 0;
-        //int i2中该模式有多少张图片
+        int picCount = 0;
+        //int picCount中该模式有多少张图片
         if (MyClass.currentPuzzleStyle != PuzzleStyle.custom)
         {
-            //Resources加载该路径下的图片 "/" + i2
-            Texture2D Lock = Resources.Load<Texture2D>("lock");
-            while ((tmpTexture = Resources.Load<Texture>((int)MyClass.currentPuzzleStyle + "/" + i2)) != null)
+            //Resources加载该路径下的图片 "/" + picCount
+            Texture2D lockTexture = Resources.Load<Texture2D>("lock");
+            while ((tmpTexture = Resources.Load<Texture>((int)MyClass.currentPuzzleStyle + "/" + picCount)) != null)
             {
-                if(i2 > MyClass.currentPuzzleLevel)
+                if(picCount > MyClass.currentPuzzleLevel)
                 {
-                    tmpTexture = Lock;
+                    tmpTexture = lockTexture;
                 }
                 GameObject item = Instantiate(Resources.Load<GameObject>("Prefab/GridPicture"));
-                item.name = i2 + "";
+                item.name = picCount + "";
                 item.transform.parent = basicGrid.transform;
-                item.transform.localPosition = new Vector3(600 * i2, 0, 0);
+                item.transform.localPosition = new Vector3(600 * picCount, 0, 0);
                 item.transform.localScale = new Vector3(1f, 1f, 1f);
                 item.transform.Find("backPic").gameObject.GetComponent<MeshRenderer>().material.mainTexture = tmpTexture;
                 item.transform.Find("pictureFrame").gameObject.GetComponent<MeshRenderer>().material.mainTexture = tmpTexture;
@@ -324,19 +324,19 @@ public class LevelControll : MonoBehaviour
                 UIEventListener.Get(item).onDrag = GridPictureDrag;
                 UIEventListener.Get(item).onDragEnd = GridPictureDragEnd;
                 basicGrid.repositionNow = true;
-                i2++;
+                picCount++;
             }
-            MyClass.picNum = i2;
+            MyClass.picNum = picCount;
         }
         else
         {
-            //i2加载制作的拼图并生产相应图片item
-            while ((tmpTexture = DownloadSync(Application.persistentDataPath + "/" + i2 + ".jpg")) != null)
+            //picCount加载制作的拼图并生产相应图片item
+            while ((tmpTexture = DownloadSync(Application.persistentDataPath + "/" + picCount + ".jpg")) != null)
             {
                 GameObject item = Instantiate(Resources.Load<GameObject>("Prefab/GridPicture"));
-                item.name = i2 + "";
+                item.name = picCount + "";
                 item.transform.parent = basicGrid.transform;
-                item.transform.localPosition = new Vector3(600 * i2, 0, 0);
+                item.transform.localPosition = new Vector3(600 * picCount, 0, 0);
                 item.transform.localScale = new Vector3(1f, 1f, 1f);
                 item.transform.Find("backPic").gameObject.GetComponent<MeshRenderer>().material.mainTexture = tmpTexture;
                 item.transform.Find("pictureFrame").gameObject.GetComponent<MeshRenderer>().material.mainTexture = tmpTexture;
@@ -344,16 +344,16 @@ public class LevelControll : MonoBehaviour
                 UIEventListener.Get(item).onDrag = GridPictureDrag;
                 UIEventListener.Get(item).onDragEnd = GridPictureDragEnd;
                 basicGrid.repositionNow = true;
-                i2++;
+                picCount++;
                 Resources.UnloadUnusedAssets();
             }
-            MyClass.picNum = i2;
+            MyClass.picNum = picCount;
             if ((tmpTexture = Resources.Load<Texture>((int)MyClass.currentPuzzleStyle + "/custom")) != null)
             {
                 GameObject item = Instantiate(Resources.Load<GameObject>("Prefab/AddGridPicture"));
-                item.name = (i2 + 1) + "";
+                item.name = (picCount + 1) + "";
                 item.transform.parent = basicGrid.transform;
-                item.transform.localPosition = new Vector3(600 * (i2 + 1), 0, 0);
+                item.transform.localPosition = new Vector3(600 * (picCount + 1), 0, 0);
                 item.transform.localScale = new Vector3(1f, 1f, 1f);
                 item.transform.Find("backPic").gameObject.GetComponent<MeshRenderer>().material.mainTexture = tmpTexture;
                 item.transform.Find("pictureFrame").gameObject.GetComponent<MeshRenderer>().material.mainTexture = tmpTexture;

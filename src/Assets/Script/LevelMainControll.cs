@@ -215,23 +215,23 @@ public class LevelMainControll : MonoBehaviour {
 
         }
     }
-    private bool dragFalg = false;
-    void GridPictureDrag(GameObject button, Vector2 a)
+    private bool dragFlag = false;
+    void GridPictureDrag(GameObject button, Vector2 delta)
     {
 
-        if (a.x > MyClass.dragLength && !dragFalg)
+        if (delta.x > MyClass.dragLength && !dragFlag)
         {
             AudioControl.DPlaySoundInstance("left", false, false);
-            dragFalg = true;
+            dragFlag = true;
         }
-        if (a.x < -MyClass.dragLength && !dragFalg)
+        if (delta.x < -MyClass.dragLength && !dragFlag)
         {
             AudioControl.DPlaySoundInstance("right", false, false);
-            dragFalg = true;
+            dragFlag = true;
         }
     }
     void GridPictureDragEnd(GameObject button)
     {
-        dragFalg = false;
+        dragFlag = false;
     }
 }
