@@ -8,7 +8,7 @@ public class PuzzleController : MonoBehaviour
     public static PuzzleController Instance { get; private set; }
 
     private float startTime;
-    private float startTime2;
+    private float unlockStartTime;
     private float curTime;
     public Transform bgTilePool;
     public Transform xrayBg;
@@ -127,7 +127,7 @@ public class PuzzleController : MonoBehaviour
         if (startTime == 0)
         {
             startTime = Time.time;
-            startTime2 = Time.time;
+            unlockStartTime = Time.time;
         }
         if (startTime != 1)
         {
@@ -156,11 +156,11 @@ public class PuzzleController : MonoBehaviour
         }
 
 
-        if (startTime2 != 1)
+        if (unlockStartTime != 1)
         {
             curTime = Time.time;
 
-            if (curTime - startTime2 >= 7.5)
+            if (curTime - unlockStartTime >= 7.5)
             {
                 for (int i = 0; i < tileArray.GetLength(0); i++)
                 {
@@ -169,7 +169,7 @@ public class PuzzleController : MonoBehaviour
                         tileArray[i, j].completeFlag = false;
                     }
                 }
-                startTime2 = 1;
+                unlockStartTime = 1;
                 unLock();
             }
         }
@@ -209,10 +209,10 @@ public class PuzzleController : MonoBehaviour
         //鼠标左键按下并且移动
         if ((Input.GetMouseButton(0)) && curpuzzleTile != null && MyClass.currentGameState == GameState.Playing && !curpuzzleTile.completeFlag)
         {
-            Vector3 Moveamount = Camera.main.ScreenToWorldPoint(Input.mousePosition) - Camera.main.ScreenToWorldPoint(mousePos);
+            Vector3 moveAmount = Camera.main.ScreenToWorldPoint(Input.mousePosition) - Camera.main.ScreenToWorldPoint(mousePos);
             //经过测试，z轴要设置为0，不然将会是负数导致物体飞向镜头。
-            Moveamount.z = 0;
-            curpuzzleTile.transform.Translate(Moveamount);
+            moveAmount.z = 0;
+            curpuzzleTile.transform.Translate(moveAmount);
             mousePos = Input.mousePosition;
         }
         //鼠标左键抬起
@@ -312,10 +312,10 @@ public class PuzzleController : MonoBehaviour
                 int ran = Random.Range(0, MyClass.chessboardSize * MyClass.chessboardSize);
 
                 int rowIndex = ran / MyClass.chessboardSize;
-                int columnInder = ran - rowIndex * MyClass.chessboardSize;
+                int columnIndex = ran - rowIndex * MyClass.chessboardSize;
 
-                int temp = tileArray[rowIndex, columnInder].index;
-                tileArray[rowIndex, columnInder].index = tileArray[i, j].index;
+                int temp = tileArray[rowIndex, columnIndex].index;
+                tileArray[rowIndex, columnIndex].index = tileArray[i, j].index;
                 tileArray[i, j].index = temp;
             }
         }
