@@ -317,7 +317,7 @@ public class LevelControll : MonoBehaviour
                 item.name = picCount + "";
                 item.transform.parent = basicGrid.transform;
                 item.transform.localPosition = new Vector3(600 * picCount, 0, 0);
-                item.transform.localScale = new Vector3(1f, 1f, 1f);
+                item.transform.localScale = Vector3.one;
                 item.transform.Find("backPic").gameObject.GetComponent<MeshRenderer>().material.mainTexture = tmpTexture;
                 item.transform.Find("pictureFrame").gameObject.GetComponent<MeshRenderer>().material.mainTexture = tmpTexture;
                 UIEventListener.Get(item).onClick = GridPictureClickBt;
@@ -337,7 +337,7 @@ public class LevelControll : MonoBehaviour
                 item.name = picCount + "";
                 item.transform.parent = basicGrid.transform;
                 item.transform.localPosition = new Vector3(600 * picCount, 0, 0);
-                item.transform.localScale = new Vector3(1f, 1f, 1f);
+                item.transform.localScale = Vector3.one;
                 item.transform.Find("backPic").gameObject.GetComponent<MeshRenderer>().material.mainTexture = tmpTexture;
                 item.transform.Find("pictureFrame").gameObject.GetComponent<MeshRenderer>().material.mainTexture = tmpTexture;
                 UIEventListener.Get(item).onClick = GridPictureClickBt;
@@ -354,7 +354,7 @@ public class LevelControll : MonoBehaviour
                 item.name = (picCount + 1) + "";
                 item.transform.parent = basicGrid.transform;
                 item.transform.localPosition = new Vector3(600 * (picCount + 1), 0, 0);
-                item.transform.localScale = new Vector3(1f, 1f, 1f);
+                item.transform.localScale = Vector3.one;
                 item.transform.Find("backPic").gameObject.GetComponent<MeshRenderer>().material.mainTexture = tmpTexture;
                 item.transform.Find("pictureFrame").gameObject.GetComponent<MeshRenderer>().material.mainTexture = tmpTexture;
                 if (MyClass.memberFlag)

@@ -51,7 +51,7 @@ public class LoadSliderController : MonoBehaviour {
             else if (mProgress < mCur)
             {
                 // Add a fixed step every frame
-                mProgress += 1 * 1;
+                mProgress += 1;
 
                 // Update progress text.
                 lbPercent.text = Math.Ceiling(mProgress) + "%";

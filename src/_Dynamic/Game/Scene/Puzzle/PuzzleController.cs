@@ -76,7 +76,7 @@ public class PuzzleController : MonoBehaviour
         if (numButton != null)
         {
             UIEventListener.Get(numButton).onClick = NumButtonClick;
-            if ((int)MyClass.currentPuzzleStyle == 0)
+            if (MyClass.currentPuzzleStyle == PuzzleStyle.custom)
             {
                 numButton.SetActive(true);
             }
@@ -104,8 +104,7 @@ public class PuzzleController : MonoBehaviour
         whiteTexture = Resources.Load<Texture>("white");
 
         //显示数字按钮的正确图片
-        Texture PuzzleButton_texture = Resources.Load<Texture>("" + MyClass.chessboardSize);
-        numBtn.GetComponent<UITexture>().mainTexture = PuzzleButton_texture;
+        numBtn.GetComponent<UITexture>().mainTexture = Resources.Load<Texture>("" + MyClass.chessboardSize);
 
         SetTmpTexture();
 
@@ -227,7 +226,7 @@ public class PuzzleController : MonoBehaviour
                 curpuzzleTile.transform.DOPause();
 
                 curpuzzleTile.SetTileRightPos();
-                curpuzzleTile.transform.localScale = 0f * Vector3.one;
+                curpuzzleTile.transform.localScale = Vector3.zero;
                 bgTileArray[curpuzzleTile.columnIndex, curpuzzleTile.rowIndex].GetComponent<MeshRenderer>().material.mainTexture = tmpTexture;
                 for (int i = 0; i < tileArray.GetLength(0); i++)
                 {
@@ -650,7 +649,7 @@ public class PuzzleController : MonoBehaviour
             }
         }
         bgTilePool.transform.position = new Vector3(0, 3, 0);
-        bgTilePool.transform.DOMove(new Vector3(0, 0, 0), 1.5f).SetEase(Ease.OutExpo);
+        bgTilePool.transform.DOMove(Vector3.zero, 1.5f).SetEase(Ease.OutExpo);
     }
 
     public void BackButtonClick(GameObject button)
@@ -687,8 +686,7 @@ public class PuzzleController : MonoBehaviour
             MyClass.chessboardSize = 2;
         }
         //更换显示按钮的图片
-        Texture PuzzleButton_texture = Resources.Load<Texture>("" + (MyClass.chessboardSize));
-        numBtn.GetComponent<UITexture>().mainTexture = PuzzleButton_texture;
+        numBtn.GetComponent<UITexture>().mainTexture = Resources.Load<Texture>("" + MyClass.chessboardSize);
 
         PlayerPrefs.SetInt("chessboard_size", MyClass.chessboardSize);
     }
@@ -716,7 +714,7 @@ public class PuzzleController : MonoBehaviour
 
         InitChessboardSize();
         bgTilePool.transform.DOMove(new Vector3(0, 3, 0), 1.5f).SetEase(Ease.InExpo).onComplete = ResetTmpTexture;
-        bgTilePool.transform.DOMove(new Vector3(0, 0, 0), 1.5f).SetEase(Ease.OutExpo).SetDelay(1.5f).onComplete = unLock;
+        bgTilePool.transform.DOMove(Vector3.zero, 1.5f).SetEase(Ease.OutExpo).SetDelay(1.5f).onComplete = unLock;
 
     }
 
@@ -755,7 +753,7 @@ public class PuzzleController : MonoBehaviour
     {
         Texture2D tex;
 
-        if ((int)MyClass.currentPuzzleStyle == 0)
+        if (MyClass.currentPuzzleStyle == PuzzleStyle.custom)
         {
             tex = (Texture2D)LevelControll.DownloadSync(Application.persistentDataPath + "/" + MyClass.currentPuzzlePicName + ".jpg");
         }
@@ -764,7 +762,7 @@ public class PuzzleController : MonoBehaviour
             tex = Resources.Load<Texture2D>("" + (int)MyClass.currentPuzzleStyle + "/" + MyClass.currentPuzzlePicName);
         }
 
-        Texture2D texClip = new Texture2D((int)(tex.width * (11 - 1) / 11), (int)(tex.height * (11 - 1) / 11), TextureFormat.ARGB32, false);
+        Texture2D texClip = new Texture2D(tex.width * (11 - 1) / 11, tex.height * (11 - 1) / 11, TextureFormat.ARGB32, false);
         Color[] cs = tex.GetPixels(tex.width / 22, tex.height / 22, tex.width * (11 - 1) / 11, tex.height * (11 - 1) / 11);
         texClip.SetPixels(0, 0, tex.width * (11 - 1) / 11, tex.height * (11 - 1) / 11, cs);
         texClip.Apply();
@@ -1055,7 +1053,7 @@ public class PuzzleController : MonoBehaviour
                 tileArray[i, j].name = "Tile" + (MyClass.chessboardSize * i + j);
                 tileArray[i, j].tile = go;
                 tileArray[i, j].completeFlag = true;
-                tileArray[i, j].transform.localScale = 0f * Vector3.one;
+                tileArray[i, j].transform.localScale = Vector3.zero;
 
                 tileArray[i, j].GetComponent<MeshRenderer>().material.mainTexture = tmpTexture;
                 tileArray[i, j].GetComponent<MeshRenderer>().material.mainTextureScale = scale * Vector2.one;
@@ -1076,7 +1074,7 @@ public class PuzzleController : MonoBehaviour
     void InitChessboardSize()
     {
         int curPic = int.Parse(MyClass.currentPuzzlePicName);
-        if ((int)MyClass.currentPuzzleStyle == 0)
+        if (MyClass.currentPuzzleStyle == PuzzleStyle.custom)
         {
             MyClass.chessboardSize = PlayerPrefs.GetInt("chessboard_size", 3);
         }
