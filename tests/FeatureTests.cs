@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 //每个功能一个测试，编号同 design 中的列表
-public class JobTests : GameTest
+public class FeatureTests : GameTest
 {
     [Fact]
     public void SplashOpensMenuAfterOneAndAHalfSeconds()
