@@ -13,8 +13,8 @@ namespace UnityEngine
         internal static Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
         internal static List<Transform> roots = new List<Transform>();
         internal static List<GameObject> doomed = new List<GameObject>();
-        internal static List<(MonoBehaviour, string, float)> invokes = new List<(MonoBehaviour, string, float)>();
-        internal static List<(MonoBehaviour, IEnumerator)> routines = new List<(MonoBehaviour, IEnumerator)>();
+        internal static List<(MonoBehaviour behaviour, string method, float time)> invokes = new List<(MonoBehaviour behaviour, string method, float time)>();
+        internal static List<(MonoBehaviour behaviour, IEnumerator steps)> routines = new List<(MonoBehaviour behaviour, IEnumerator steps)>();
         internal static string nextScene;
         internal static AsyncOperation loading;
 
@@ -65,19 +65,19 @@ namespace UnityEngine
             }
             foreach (var invoke in invokes.ToList())
             {
-                if (invoke.Item3 <= Time.time)
+                if (invoke.time <= Time.time)
                 {
                     invokes.Remove(invoke);
-                    if (invoke.Item1)
+                    if (invoke.behaviour)
                     {
-                        invoke.Item1.Call(invoke.Item2);
+                        invoke.behaviour.Call(invoke.method);
                     }
                 }
             }
             foreach (var routine in routines.ToList())
             {
-                bool waiting = routine.Item2.Current is AsyncOperation operation && !operation.isDone;
-                if (!routine.Item1 || !waiting && !routine.Item2.MoveNext())
+                bool waiting = routine.steps.Current is AsyncOperation operation && !operation.isDone;
+                if (!routine.behaviour || !waiting && !routine.steps.MoveNext())
                 {
                     routines.Remove(routine);
                 }
